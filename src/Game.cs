@@ -1,0 +1,2 @@
+namespace Take6.Client {
+}
