@@ -6,7 +6,7 @@ namespace Take6.Client {
 	/// <summary>
 	/// Summary description for Game.
 	/// </summary>
-	internal abstract class Game {
+	internal abstract partial class Game {
 		/// <summary>
 		/// -1 means no player has been set yet.
 		/// </summary>

@@ -126,7 +126,10 @@ namespace Take6.Client
 			// A cancelled first dialog ends the application, because there is no game engine to
 			// play against.
 			if (!NewGame())
+			{
 				Application.Exit();
+				return;
+			}
 
 			NewRound();
 
