@@ -16,6 +16,8 @@ namespace Take6.Client
 		private PlayedCard [] playedCards = null;
 		// The cards which have been laid (played)
 		private bool [] laidCards = null;
+		// Game settings (the computer players)
+		private Settings settings = null;
 
 		/// <summary>
 		/// Constructor
@@ -32,6 +34,7 @@ namespace Take6.Client
 		/// <returns>Whether succeeded or not</returns>
 		internal override bool Setup(Settings settings)
 		{
+			this.settings = settings;
 			return true;
 		}
 
@@ -72,7 +75,10 @@ namespace Take6.Client
 				if (playerID == 0)
 					players[playerID] = new Player(playerID, playerName, 0);
 				else
-					players[playerID] = new Player(playerID, GetUniquePlayerName(playerID), 0);
+				{
+					Settings.PlayerRow playerRow = GetUniquePlayer(playerID);
+					players[playerID] = new Player(playerID, playerRow.Name, playerRow.ValueImportance, playerRow.GoHigh, playerRow.SurePickupImportance, playerRow.LaneProbability);
+				}
 			}
 			roundNo = 0;
 			
@@ -84,28 +90,29 @@ namespace Take6.Client
 		}
 
 		/// <summary>
-		/// Get a default player name (unique)
+		/// Get a computer player from the settings (unique)
 		/// </summary>
 		/// <param name="playerID">The player ID</param>
-		/// <returns>Player name</returns>
-		private string GetUniquePlayerName(int playerID)
+		/// <returns>The settings' player row</returns>
+		private Settings.PlayerRow GetUniquePlayer(int playerID)
 		{
 			/// See if the player name already exists, find a new one random
+			System.Random r = new System.Random();
 			bool ok = false;
-			string name = string.Empty;
+			Settings.PlayerRow playerRow = null;
 			while (!ok)
 			{
-				name = Player.GetRandomPlayerName();
+				playerRow = settings.Player[r.Next(0, settings.Player.Rows.Count)];
 				ok = true;
 				for (int i = 0; i < playerID; i++)
 				{
-					if (name.Equals(players[i].Name))
+					if (playerRow.Name.Equals(players[i].Name))
 					{
 						ok = false;
 					}
 				}
 			}
-			return name;
+			return playerRow;
 		}
 
 		/// <summary>

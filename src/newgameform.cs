@@ -336,6 +336,10 @@ namespace Take6.Client
 				// shown.
 				onlinePanel.Location = new Point(0, 88);
 				Size = new Size(264, 280);
+				// The OK button goes below the taller online panel; the form is fitted to the
+				// panel as laid out, which may have been scaled to the system font on loading.
+				ok.Location = new Point(ok.Left, onlinePanel.Bottom + 3);
+				ClientSize = new Size(onlinePanel.Right, ok.Bottom + 8);
 
 				// NoOfPlayers of zero or less means no earlier count, so the designer default of 5
 				// stays; any other value must lie within 3 to 10 or the control throws.
@@ -362,6 +366,7 @@ namespace Take6.Client
 
 				offlinePanel.Visible = true;
 			}
+			ok.Enabled = gameEngine.IsOnline || offlinePlayerName.Text.Length > 0;
 		}
 
 		private void LocalizeForm()
@@ -469,8 +474,8 @@ namespace Take6.Client
 
 		private void offlinePlayerName_TextChanged(object sender, System.EventArgs e)
 		{
-			// The OK button follows only the offline name box; online, an empty name is caught by
-			// the check in start_Click instead.
+			// Offline, the OK button follows the name box; online, SetupForm enables it and an empty
+			// name is caught by the check in start_Click instead.
 			ok.Enabled = offlinePlayerName.Text.Length > 0;
 		}
 	}
