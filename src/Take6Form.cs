@@ -124,12 +124,9 @@ namespace Take6.Client
 			this.sound = new Sound(settings, this);
 
 			// A cancelled first dialog ends the application, because there is no game engine to
-			// play against.
+			// play against. Nothing has been started yet that needs cleaning up.
 			if (!NewGame())
-			{
-				Application.Exit();
-				return;
-			}
+				Environment.Exit(0);
 
 			NewRound();
 
