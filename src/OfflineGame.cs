@@ -339,7 +339,7 @@ namespace Take6.Client
 					// Cards between the lane's top card and the chosen card that could still be
 					// played by others; already laid cards and this player's own cards are
 					// subtracted.
-					int probableCards = card - lowCard - GetNoOfPlayedCards(lowCard, highCard) - GetNoOfCardsOnHand(playerID, lowCard, card);
+					int probableCards = card - lowCard - GetNoOfPlayedCards(lowCard, card) - GetNoOfCardsOnHand(playerID, lowCard, card);
 					if (probableCards <= noOfFreePositions)
 						cardProbability = 100.0;
 					else

@@ -117,8 +117,8 @@ namespace Take6.Client
 			Take6WS.Score[] scores = dal.GetScores(gameID);
 			if (scores != null)
 			{
-				// players has noOfPlayers slots; more scores than that from the service throw
-				// IndexOutOfRangeException.
+				// One slot for each score, as fewer players than noOfPlayers may have joined yet.
+				players = new Player [scores.Length];
 				int i = 0; // just to be safe...
 				foreach (Take6WS.Score s in scores)
 				{
@@ -126,9 +126,9 @@ namespace Take6.Client
 					i++;
 				}
 				// sort (bubble sort)
-				for (int j = 0; j < noOfPlayers - 1; j++)
+				for (int j = 0; j < players.Length - 1; j++)
 				{
-					for (int k = j + 1; k < noOfPlayers; k++)
+					for (int k = j + 1; k < players.Length; k++)
 					{
 						if (sortOrder == SortOrder.ByName && (players[j].Name.ToUpper().CompareTo(players[k].Name.ToUpper()) > 0))
 						{

@@ -34,6 +34,10 @@ namespace Take6.Client
 				private System.Resources.ResourceManager rm = null; 
 				private System.Windows.Forms.Button removePlayer;
         private ArrayList playerList = new ArrayList();
+        /// <summary>
+        /// True while playerNames_SelectedIndexChanged loads a player into the edit controls.
+        /// </summary>
+        private bool loadingPlayer = false;
         private System.Windows.Forms.NumericUpDown valueImportance;
         private System.Windows.Forms.Label valueImportanceLabel;
         private System.Windows.Forms.TextBox playerName;
@@ -730,14 +734,16 @@ namespace Take6.Client
           for (int i = 0; i < this.playerList.Count; i++ ) {
             if (this.playerNames.Text.Equals(((Player)this.playerList[i]).Name)) {
               Player selectedPlayer = (Player)this.playerList[i];
+              // Setting these values fires the ValueChanged handlers; UpdatePlayer ignores them
+              // while loading, so the controls not yet set are not written into this player.
+              this.loadingPlayer = true;
               this.playerName.Text = selectedPlayer.Name;
               this.valueImportance.Value = selectedPlayer.ValueImportance;
               this.goHigh.Value = selectedPlayer.GoHigh;
               this.surePickupImportance.Value = selectedPlayer.SurePickupImportance;
               // Probability is held as a fraction but shown as whole percent: 0.05 shows as 5.
-              // Setting these values fires the ValueChanged handlers, which write them back to the
-              // same player and mark the tab dirty.
               this.laneProbability.Value = Convert.ToInt32(selectedPlayer.LaneProbability*100);
+              this.loadingPlayer = false;
               break;
             }
           }
@@ -819,6 +825,7 @@ namespace Take6.Client
         /// players tab is applied.
         /// </summary>
         private void UpdatePlayer() {
+          if (this.loadingPlayer) return;
           String selectedPlayerName = this.playerNames.Text;
           for (int i = 0; i < this.playerList.Count; i++) {
             if (selectedPlayerName.Equals(((Player)this.playerList[i]).Name)) {

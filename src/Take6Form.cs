@@ -595,10 +595,15 @@ namespace Take6.Client
 			for (int i = 0; i < 4; i++)
 			{
 				for (int j = 0; j < 5; j++)
+				{
+					// The image shown until now is released before the new one replaces it.
+					if (this.boardCardPics[i, j].Image != null)
+						this.boardCardPics[i, j].Image.Dispose();
 					if (lanes[i, j] > 0)
 						this.boardCardPics[i, j].Image = Image.FromStream(this.GetType().Assembly.GetManifestResourceStream("Take6.Client.Images." + lanes[i, j].ToString() + ".gif"));
 					else
 						this.boardCardPics[i, j].Image = null;
+				}
 			}
 
 
@@ -612,6 +617,8 @@ namespace Take6.Client
 		{
 			for (int i = 0; i < this.cards.Length; i++)
 			{
+				if (this.handCardPics[i].Image != null)
+					this.handCardPics[i].Image.Dispose();
 				if (this.cards[i] > 0)
 				{
 					this.handCardPics[i].Image = Image.FromStream(this.GetType().Assembly.GetManifestResourceStream("Take6.Client.Images." + this.cards[i].ToString() + ".gif"));
@@ -739,8 +746,11 @@ namespace Take6.Client
 			{
 				if (showPlayedCards)
 				{
-					// A new set of boxes is added on every call, while the earlier ones stay in
-					// Controls with their images cleared.
+					// A new set of boxes is added on every call; disposing the earlier set also
+					// removes it from Controls.
+					if (this.playedCardPics != null)
+						foreach (PictureBox playedCardPic in this.playedCardPics)
+							playedCardPic.Dispose();
 					this.playedCardPics = new PictureBox[this.gameEngine.NoOfPlayers];
 					for (int i = 0; i < this.gameEngine.NoOfPlayers; i++)
 					{
@@ -820,7 +830,8 @@ namespace Take6.Client
 		/// </summary>
 		private void HandCard_Click(object sender, EventArgs e)
 		{
-			if (!this.pickingLane)
+			// A click while the cards of a turn are placed (the animation pumps events) is ignored.
+			if (!this.pickingLane && !this.placingCards)
 			{
 				// Default cursor:
 				this.Cursor = Cursors.Default;
@@ -838,9 +849,14 @@ namespace Take6.Client
 				// Play card:
 				this.playedCards = this.gameEngine.PlayCard(this.chosenCard);
 				
-				// Check:
+				// Check: without played cards the turn stops here, and the card can be chosen again.
 				if (this.playedCards == null)
+				{
 					System.Windows.Forms.MessageBox.Show(rm.GetString("FailedToPlayChosenCard"), rm.GetString("Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+					this.placingCards = false;
+					EnableMenu(!this.placingCards);
+					return;
+				}
 				else
 					// Update the board here to draw the played card (but without
 					//context), and indices to scoring table:

@@ -37,17 +37,14 @@ namespace Take6.Tests {
 		}
 
 		/// <summary>
-		/// The main window plays a whole game: it is shown without Take6Form_Load's modal dialog
-		/// and handed the game that the dialog would make, then its hand cards, lanes and round
-		/// link are clicked until the final scoreboard.
+		/// The main window, shown without Take6Form_Load's modal dialog and handed the game that
+		/// the dialog would make, with Alice and two computer players.
 		/// </summary>
-		[Fact]
-		public void TheMainWindowPlaysAWholeGame() {
+		private static Take6Form MainWindow(OfflineGame game) {
 			File.Delete(Path.Combine(Application.StartupPath, "Settings.xml"));
 			Take6Form form = new Take6Form();
 			Settings settings = (Settings)Helpers.Field(form, "settings");
 			settings.Graphics[0].Visualize = false;
-			OfflineGame game = new OfflineGame();
 			game.Setup(settings);
 			game.SetPlayer("Alice", string.Empty);
 			game.CreateGame(3);
@@ -55,6 +52,17 @@ namespace Take6.Tests {
 			Helpers.SetField(form, "sound", new Sound(settings, form));
 			form.Load -= (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), form, typeof(Take6Form).GetMethod("Take6Form_Load", BindingFlags.Instance | BindingFlags.NonPublic));
 			form.Show();
+			return form;
+		}
+
+		/// <summary>
+		/// The main window plays a whole game: its hand cards, lanes and round link are clicked
+		/// until the final scoreboard.
+		/// </summary>
+		[Fact]
+		public void TheMainWindowPlaysAWholeGame() {
+			OfflineGame game = new OfflineGame();
+			Take6Form form = MainWindow(game);
 			PictureBox[,] lanes = (PictureBox[,])Helpers.Field(form, "boardCardPics");
 			PictureBox[] hand = (PictureBox[])Helpers.Field(form, "handCardPics");
 			Label[] names = (Label[])Helpers.Field(form, "nameLabels");
@@ -100,6 +108,57 @@ namespace Take6.Tests {
 			form.Dispose();
 		}
 
+		/// <summary>
+		/// An engine whose PlayCard gives back null while Fail is set, as the online one does
+		/// when the game service returns no played cards.
+		/// </summary>
+		internal class FailingGame : OfflineGame {
+			internal bool Fail = true;
+
+			internal override PlayedCard[] PlayCard(int cardNo) {
+				return this.Fail ? null : base.PlayCard(cardNo);
+			}
+		}
+
+		/// <summary>
+		/// A card that the engine fails to play shows the error (closed here by a timer) and leaves
+		/// the turn open; a click while the cards of a turn are placed plays nothing.
+		/// </summary>
+		[Fact]
+		public void AHandCardPlaysOnlyWhenATurnCanStart() {
+			FailingGame game = new FailingGame();
+			Take6Form form = MainWindow(game);
+			PictureBox[] hand = (PictureBox[])Helpers.Field(form, "handCardPics");
+			Helpers.Call(form, "NewRound");
+			System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer();
+			closer.Interval = 200;
+			closer.Tick += new EventHandler(CloseMessageBox);
+			closer.Start();
+			Helpers.Call(form, "HandCard_Click", hand[0], EventArgs.Empty);
+			closer.Stop();
+			Assert.True(((MenuItem)Helpers.Field(form, "menuFile")).Enabled);
+			Assert.Equal(0, game.CardsPlayed);
+
+			game.Fail = false;
+			Helpers.SetField(form, "placingCards", true);
+			Helpers.Call(form, "HandCard_Click", hand[0], EventArgs.Empty);
+			Assert.DoesNotContain(0, game.GetHand());
+			Helpers.SetField(form, "placingCards", false);
+			Helpers.Call(form, "HandCard_Click", hand[0], EventArgs.Empty);
+			if ((bool)Helpers.Field(form, "pickingLane"))
+				Helpers.Call(form, "Lane_Click", ((PictureBox[,])Helpers.Field(form, "boardCardPics"))[0, 0], EventArgs.Empty);
+			Assert.Equal(1, game.CardsPlayed);
+			form.Dispose();
+		}
+
+		private static void CloseMessageBox(object sender, EventArgs e) {
+			foreach (Form open in Application.OpenForms)
+				if (open.Modal) {
+					open.Close();
+					return;
+				}
+		}
+
 		[Fact]
 		public void SettingsDialogWritesWhatOKApplies() {
 			string file;
@@ -113,6 +172,10 @@ namespace Take6.Tests {
 				((TrackBar)Helpers.Field(form, "volume")).Value = 5000;
 				((TextBox)Helpers.Field(form, "addPlayerName")).Text = "Zed";
 				Helpers.Call(form, "addPlayer_Click", null, EventArgs.Empty);
+				// Zed's edits stay his when another player is chosen.
+				((NumericUpDown)Helpers.Field(form, "valueImportance")).Value = 4;
+				((NumericUpDown)Helpers.Field(form, "laneProbability")).Value = 20;
+				((ComboBox)Helpers.Field(form, "playerNames")).SelectedIndex = 0;
 				Helpers.Call(form, "ok_Click", null, EventArgs.Empty);
 				Assert.Equal(DialogResult.OK, form.DialogResult);
 				Assert.Equal("Inställningar", form.Text);
@@ -130,7 +193,10 @@ namespace Take6.Tests {
 			Assert.Equal(5000, saved.Sound[0].Volume);
 			Assert.Equal(11, saved.Player.Rows.Count);
 			Assert.Equal("Zed", saved.Player[10].Name);
-			Assert.Equal(Player.DefaultLaneProbability, saved.Player[10].LaneProbability);
+			Assert.Equal(4, saved.Player[10].ValueImportance);
+			Assert.Equal(0.2, saved.Player[10].LaneProbability);
+			for (int i = 0; i < 10; i++)
+				Assert.Equal(Player.DefaultLaneProbability, saved.Player[i].LaneProbability);
 			Assert.Same(saved.Players[0], saved.Player[10].PlayersRow);
 		}
 

@@ -59,6 +59,9 @@ namespace Take6.Tests {
 				Assert.True(game.Turn(1) >= 0);
 				Assert.Equal("Carol", game.GetPlayer(game.PlayerID).Name);
 				Assert.Equal(4, game.GetPlayers(SortOrder.ByName).Length);
+				// A game for five that four players have joined lists the four.
+				Helpers.SetField(game, "noOfPlayers", 5);
+				Assert.Equal(4, game.GetPlayers(SortOrder.ByScore).Length);
 
 				// Picking Online in the new-game dialog lists her and lets OK start a game.
 				NewGameForm form = new NewGameForm(settings, Helpers.Texts, null);
@@ -66,7 +69,9 @@ namespace Take6.Tests {
 				((RadioButton)Helpers.Field(form, "online")).Checked = true;
 				Assert.True(form.GameEngine.IsOnline);
 				Assert.True(((ComboBox)Helpers.Field(form, "onlinePlayerName")).Items.Contains("Carol"));
-				Assert.True(((Button)Helpers.Field(form, "ok")).Enabled);
+				Button ok = (Button)Helpers.Field(form, "ok");
+				Assert.True(ok.Enabled);
+				Assert.True(ok.Top >= ((Panel)Helpers.Field(form, "onlinePanel")).Bottom);
 				form.Dispose();
 			}
 			finally {
