@@ -74,8 +74,8 @@ namespace Take6.Client {
 		}
 
 		internal int CardsPlayed {
-			// Assumes a ten-card hand, e.g. 7 cards left means 3 played.
-			get { return 10 - this.noOfCardsLeft; }
+			// Counted from a full hand, e.g. 7 cards left means 3 played.
+			get { return NoOfCardsPerPlayerPerRound - this.noOfCardsLeft; }
 		}
 
 		internal abstract bool Setup(Settings settings);

@@ -345,7 +345,7 @@ namespace Take6.Client
 					else
 					{
 						// Calculate the probability of another player playing a card around here
-						double pickUpProbability = (noOfPlayers - 1) * 10 / 100.0;
+						double pickUpProbability = (noOfPlayers - 1) * NoOfCardsPerPlayerPerRound / 100.0;
 						// With 0.3, 2 free positions, LaneProbability 0.05, 4 players and 5
 						// probable cards the result is 1 - 0.09 - 0.3 * 0.05 * 4 * 3 = 0.73, which
 						// becomes 73.

@@ -356,11 +356,11 @@ namespace Take6.Client
 		{
 			// Create the picture boxes and attach event handling:
 
-			this.boardCardPics = new PictureBox[4, 5];
+			this.boardCardPics = new PictureBox[Game.NoOfLanes, Game.NoOfCardsPerLane];
 
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < Game.NoOfLanes; i++)
 			{
-				for (int j = 0; j < 5; j++)
+				for (int j = 0; j < Game.NoOfCardsPerLane; j++)
 				{
 					this.boardCardPics[i, j] = new PictureBox();
 					// The grid is 70 px per column and 91 px per row on a 52x80 card, leaving gaps
@@ -375,9 +375,9 @@ namespace Take6.Client
 				}
 			}
 
-			this.handCardPics = new PictureBox[10];
+			this.handCardPics = new PictureBox[Game.NoOfCardsPerPlayerPerRound];
 
-			for (int i = 0; i < 10; i++)
+			for (int i = 0; i < Game.NoOfCardsPerPlayerPerRound; i++)
 			{
 				this.handCardPics[i] = new PictureBox();
 				this.handCardPics[i].Location = new Point(i * 70 + 16, 13);
@@ -592,9 +592,9 @@ namespace Take6.Client
 		{
 			int [,] lanes = this.gameEngine.GetBoard();
 
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < Game.NoOfLanes; i++)
 			{
-				for (int j = 0; j < 5; j++)
+				for (int j = 0; j < Game.NoOfCardsPerLane; j++)
 				{
 					// The image shown until now is released before the new one replaces it.
 					if (this.boardCardPics[i, j].Image != null)
@@ -885,11 +885,11 @@ namespace Take6.Client
 			int [,] lanes = this.gameEngine.GetBoard();
 
 			// For each of the four lanes, check if the current player can play a card:
-			for (int l = 0; l < 4; l++)
+			for (int l = 0; l < Game.NoOfLanes; l++)
 			{
 				// Scanning from the last column finds the lane's top card. The break stops at the
 				// first filled slot, so only that card is compared.
-				for (int c = 4; c >= 0; c--)
+				for (int c = Game.NoOfCardsPerLane - 1; c >= 0; c--)
 					if (lanes[l, c] > 0)
 					{
 						if (this.chosenCard > lanes[l, c])
@@ -917,9 +917,9 @@ namespace Take6.Client
 		/// </summary>
 		private void StartPickLane()
 		{
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < Game.NoOfLanes; i++)
 			{
-				for (int j = 0; j < 5; j++)
+				for (int j = 0; j < Game.NoOfCardsPerLane; j++)
 					if (this.boardCardPics[i, j].Image != null)
 					{
 						// Handlers are attached only to filled slots. Lane_Click removes them
@@ -1051,7 +1051,7 @@ namespace Take6.Client
 			int maxLaneCardNo = 0;
 			int laneNo = 0;
 
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < Game.NoOfLanes; i++)
 			{
 				// The lane chosen is the one whose top card is the largest card still below the
 				// played card. For example, with tops 10, 30 and 50, a card of 35 goes to the lane
@@ -1075,7 +1075,7 @@ namespace Take6.Client
 		{
 			// The lane is scanned from the last column back, so the first non-zero entry is the
 			// highest card, because lanes only grow to the right. An empty lane returns 0.
-			for (int i = 4; i >= 0; i--)
+			for (int i = Game.NoOfCardsPerLane - 1; i >= 0; i--)
 			{
 				if (board[laneNo, i] > 0)
 					return board[laneNo, i];
@@ -1099,7 +1099,7 @@ namespace Take6.Client
 				if (Convert.ToInt32(this.playedCardPics[j].Tag) == playedCard.CardNo)
 				{
 					// Get the displacement:
-					int columnNo = 5;
+					int columnNo = Game.NoOfCardsPerLane;
 					// columnNo stays 5 when the card is not higher than the lane's top card, which
 					// selects the pick-up branch below. Otherwise it is the first empty column
 					// after the last filled one, e.g. a lane of three cards gives column 3.
@@ -1139,7 +1139,7 @@ namespace Take6.Client
 					}
 
 					// Playing the card:
-					if (columnNo < 5)
+					if (columnNo < Game.NoOfCardsPerLane)
 					{
 						// Play the card:
 
@@ -1167,7 +1167,7 @@ namespace Take6.Client
 						// Remove all cards of the chosen lane and stack them at the card of
 						// the current player:
 
-						for (columnNo = 4; columnNo > 0; columnNo--)
+						for (columnNo = Game.NoOfCardsPerLane - 1; columnNo > 0; columnNo--)
 						{
 							if (this.boardCardPics[laneNo-1, columnNo].Image != null)
 							{
@@ -1182,7 +1182,7 @@ namespace Take6.Client
 									// Every card from this column to the end of the lane moves
 									// together, so the lane collapses toward column 0 as a stack
 									// offset 10 px per card.
-									for (int i = columnNo; i < 5; i++)
+									for (int i = columnNo; i < Game.NoOfCardsPerLane; i++)
 										this.boardCardPics[laneNo-1, i].Location = new Point(this.boardCardPics[laneNo-1, i].Location.X - 1, this.boardCardPics[laneNo-1, i].Location.Y);
 									Application.DoEvents();
 
@@ -1202,7 +1202,7 @@ namespace Take6.Client
 						// After a pick-up the lane holds only the played card in column 0. The
 						// local board copy is cleared to match, so later GetLaneNo calls see the
 						// new state.
-						for (int columnNo2 = 1; columnNo2 < 5; columnNo2++)
+						for (int columnNo2 = 1; columnNo2 < Game.NoOfCardsPerLane; columnNo2++)
 						{
 							this.boardCardPics[laneNo-1, columnNo2].Image = null;
 							board[laneNo - 1, columnNo2] = 0;
@@ -1226,9 +1226,9 @@ namespace Take6.Client
 		/// </summary>
 		private void BringBoardToFront()
 		{
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < Game.NoOfLanes; i++)
 			{
-				for (int j = 0; j < 5; j++)
+				for (int j = 0; j < Game.NoOfCardsPerLane; j++)
 				{
 					// This must match the layout formula in InitializeBoard, or cards would shift
 					// after an animation.
@@ -1254,8 +1254,8 @@ namespace Take6.Client
 			this.pickingLane = false;
 
 			// Remove event handlers from all lanes:
-			for (int i = 0; i < 4; i++)
-				for (int j = 0; j < 5; j++)
+			for (int i = 0; i < Game.NoOfLanes; i++)
+				for (int j = 0; j < Game.NoOfCardsPerLane; j++)
 					if (this.boardCardPics[i, j].Image != null)
 					{
 						this.boardCardPics[i, j].MouseEnter -=new EventHandler(LaneCard_MouseEnter);	
